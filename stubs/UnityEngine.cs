@@ -16,7 +16,7 @@ public enum KeyCode { None, Escape }
 
 public enum ScreenOrientation { Unknown, LandscapeLeft, LandscapeRight, AutoRotation }
 
-public enum DeviceOrientation { Unknown, LandscapeLeft, LandscapeRight }
+public enum DeviceOrientation { Unknown, LandscapeRight }
 
 /* Object */
 public class Object
