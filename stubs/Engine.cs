@@ -101,10 +101,12 @@ public static class Engine
                 continue;
             obj.transform.position = (Vector2)obj.transform.position + body.velocity * Time.deltaTime;
             body.velocity = body.velocity * Mathf.Clamp01(1 - body.drag * Time.deltaTime);
+            if (circle == null)
+                continue;
             foreach (Collider2D other in colliders)
             {
                 Vector2 normal;
-                if (circle == null || other.gameObject == obj || !Touches(circle, other, out normal))
+                if (other.gameObject == obj || !Touches(circle, other, out normal))
                 {
                     Touching.Remove((circle, other));
                     continue;

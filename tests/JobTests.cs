@@ -27,7 +27,6 @@ public class JobTests
     }
 
     private static Drawing Drawn(string what) { return Engine.Drawn.LastOrDefault(d => d.What == what); }
-    private static GameObject Find(string name) { return GameObject.Find(name); }
     private static bool InScene<T>() where T : Component { return Engine.Scene.Any(o => o.GetComponent<T>() != null); }
 
     private static void Mouse(float x, float y, bool down)
@@ -38,10 +37,10 @@ public class JobTests
         Engine.Step();
     }
 
-    private static void Click(float x = 400, float y = 240)
+    private static void Click()
     {
-        Mouse(x, y, true);
-        Mouse(x, y, false);
+        Mouse(400, 240, true);
+        Mouse(400, 240, false);
     }
 
     // The play button's centre, counted from the bottom left as the mouse is.
@@ -125,7 +124,7 @@ public class JobTests
         AdColony.OnVideoFinished = null;
         Engine.Load("title");
         Engine.Step();
-        Assert.NotNull(Find("AdmobVNTISObject(Clone)"));
+        Assert.NotNull(GameObject.Find("AdmobVNTISObject(Clone)"));
         Assert.True(AdColony.IsVideoAvailable("YOUR_ADCOLONY_ZONE_ID"));
         Assert.NotNull(AdColony.OnVideoFinished);
     }
@@ -135,7 +134,7 @@ public class JobTests
     {
         Engine.Load(Rink);
         Engine.Step();
-        GameObject puck = Find("kiekko(Clone)");
+        GameObject puck = GameObject.Find("kiekko(Clone)");
         Assert.Equal(-37, puck.transform.position.x);
         Mouse(400, 240, true);
         Vector2 velocity = puck.GetComponent<Rigidbody2D>().velocity;
@@ -143,7 +142,7 @@ public class JobTests
         // The mouth's aim points are 67 units right of the puck and 10 above or below it.
         Assert.InRange(velocity.y / velocity.x, -10f / 67, 10f / 67);
         Assert.Contains("play shot", Output.ToString());
-        Assert.True(Find("Shooter").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Shoot"));
+        Assert.True(GameObject.Find("Shooter").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Shoot"));
         Mouse(400, 240, false);
         Engine.Step();
         Assert.Equal(2, Engine.Scene.Count(o => o.GetComponent<Puck>() != null));
@@ -165,8 +164,8 @@ public class JobTests
     {
         UnityEngine.Random.seed = 3;
         Engine.Load(Rink);
-        Find("Main Camera").transform.position = new Vector3(0, 5, -10);
-        Transform obstacle = Find("Obstacle0").transform;
+        GameObject.Find("Main Camera").transform.position = new Vector3(0, 5, -10);
+        Transform obstacle = GameObject.Find("Obstacle0").transform;
         float low = 0, high = 0;
         for (int i = 0; i < 250; i++)
         {
@@ -184,8 +183,8 @@ public class JobTests
     {
         Engine.Load(Rink);
         Engine.Step();
-        GameObject puck = Find("kiekko(Clone)");
-        Transform obstacle = Find("Obstacle1").transform;
+        GameObject puck = GameObject.Find("kiekko(Clone)");
+        Transform obstacle = GameObject.Find("Obstacle1").transform;
         Click();
         obstacle.position = new Vector3(puck.transform.position.x + 5, puck.transform.position.y, 0);
         Engine.Step();
@@ -200,7 +199,7 @@ public class JobTests
     {
         Engine.Load(Rink);
         Engine.Step();
-        Animator animator = Find("Obstacle0").GetComponent<Animator>();
+        Animator animator = GameObject.Find("Obstacle0").GetComponent<Animator>();
         Game.Score = 30;
         Engine.Step();
         Assert.Equal(Math.Pow(1.05, 25), animator.speed, 3);
@@ -213,7 +212,7 @@ public class JobTests
     public void SlowPuckFadesOutAndIsDestroyed()
     {
         LoadClearRink();
-        GameObject puck = Find("kiekko(Clone)");
+        GameObject puck = GameObject.Find("kiekko(Clone)");
         Click();
         while (puck.GetComponent<Rigidbody2D>().velocity.magnitude >= 1)
         {
