@@ -38,7 +38,7 @@ public class Obstacle : MonoBehaviour
 			From = temp;
         }
         
-        transform.rotation = new Quaternion(transform.rotation.x, transform.rotation.y, From.y < To.y ? 0f : 180f, transform.rotation.w);
+        transform.rotation = Quaternion.Euler(0f, 0f, From.y < To.y ? 0f : 180f);
         
         SpriteId = Random.Range(0, Sprites.Length);
         GetComponent<SpriteRenderer>().sprite = Sprites[SpriteId];

@@ -27,8 +27,8 @@ public class Puck : MonoBehaviour
         
         origin  = new Vector2(transform.position.x, transform.position.y);
         // Two aim points on the goal box, inset by the puck radius and taken relative to the puck.
-        low     = new Vector2(point.x - b.center.x - b.size.x / 2, point.y - b.center.y + b.size.y / 2 - rad) - origin;
-        high    = new Vector2(point.x - b.center.x - b.size.x / 2, point.y - b.center.y - b.size.y / 2 + rad) - origin;
+        low     = new Vector2(point.x + b.center.x - b.size.x / 2, point.y + b.center.y + b.size.y / 2 - rad) - origin;
+        high    = new Vector2(point.x + b.center.x - b.size.x / 2, point.y + b.center.y - b.size.y / 2 + rad) - origin;
         axis    = new Vector2(0, 1);
         // A random angle from straight up, between the two aim directions, in radians.
         angle   = Random.Range( Vector2.Angle(low, axis), Vector2.Angle(high, axis) ) * Mathf.Deg2Rad;

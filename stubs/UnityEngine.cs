@@ -178,6 +178,15 @@ public struct Quaternion
         this.z = z;
         this.w = w;
     }
+
+    // Turns z degrees about z, then x about x, then y about y.
+    public static Quaternion Euler(float x, float y, float z)
+    {
+        float cx = Mathf.Cos(x * Mathf.Deg2Rad / 2), sx = Mathf.Sin(x * Mathf.Deg2Rad / 2);
+        float cy = Mathf.Cos(y * Mathf.Deg2Rad / 2), sy = Mathf.Sin(y * Mathf.Deg2Rad / 2);
+        float cz = Mathf.Cos(z * Mathf.Deg2Rad / 2), sz = Mathf.Sin(z * Mathf.Deg2Rad / 2);
+        return new Quaternion(sx * cy * cz + cx * sy * sz, cx * sy * cz - sx * cy * sz, cx * cy * sz - sx * sy * cz, cx * cy * cz + sx * sy * sz);
+    }
 }
 
 /* Rect */

@@ -146,6 +146,12 @@ public class JobTests
         Mouse(400, 240, false);
         Engine.Step();
         Assert.Equal(2, Engine.Scene.Count(o => o.GetComponent<Puck>() != null));
+        // A goal box set 20 units up by its centre takes the aim points with it.
+        GameObject.Find("Goal").GetComponent<BoxCollider2D>().center = new Vector2(0, 20);
+        puck = Engine.Scene.Last(o => o.GetComponent<Puck>() != null);
+        Mouse(400, 240, true);
+        velocity = puck.GetComponent<Rigidbody2D>().velocity;
+        Assert.InRange(velocity.y / velocity.x, 8f / 67, 30f / 67);
     }
 
     [Fact]
